@@ -318,7 +318,7 @@ namespace Addon.WebCamera
                 // upright. Example: 640x480 RGB24 gives a row of 1920 bytes and a buffer of
                 // 921600, so scan0 is ptr + 919680. This assumes rows have no padding, which holds
                 // when Width * 3 is a multiple of 4.
-                IntPtr iScan0 = new IntPtr((int)ptr + (bufSize - 3 * Video_Width));
+                IntPtr iScan0 = new IntPtr(ptr.ToInt64() + (bufSize - 3 * Video_Width));
 
                 // This Bitmap wraps ptr without copying it, so it must be cloned and disposed
                 // before the CoTaskMem block is freed below.

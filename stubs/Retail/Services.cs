@@ -89,7 +89,8 @@ namespace Retail.Component.Extend
             Text = title;
             ClientSize = image.Size;
             StartPosition = FormStartPosition.CenterScreen;
-            Controls.Add(new PictureBox { Name = "picture", Image = image, Dock = DockStyle.Fill, SizeMode = PictureBoxSizeMode.Zoom });
+            BackgroundImage = image;
+            BackgroundImageLayout = ImageLayout.Zoom;
             ESCKeyClose = true;
         }
     }
