@@ -696,7 +696,6 @@ namespace Addon.WebCamera
       
                 // 속성 정보를 넘겨주고 더이상 사용하지 않는 개체를 언로드
                 Marshal.FreeCoTaskMem(caGUID.pElems);
-                Marshal.ReleaseComObject(specifyPropertyPages);
 
                 // 파일 그래프가 초기화 되어 있음 언로드
                 if (filterInfo.pGraph != null)

@@ -70,8 +70,9 @@ namespace Addon.WebCamera.Tests
         {
             using (frmWebCamera form = OpenViewer())
             {
-                string[] frame = Ui.OnDialog(() => Ui.Find<Button>(form, "btnConfig").PerformClick(), Ui.Pages);
-                Assert.Equal(new[] { "Stand-in Camera 1", "Video Settings", "Camera Control", "Stream Format" }, frame);
+                string[] expected = { "Stand-in Camera 1", "Video Settings", "Camera Control", "Stream Format" };
+                Assert.Equal(expected, Ui.OnDialog(() => Ui.Find<Button>(form, "btnConfig").PerformClick(), Ui.Pages));
+                Assert.Equal(expected, Ui.OnDialog(() => Ui.Find<Button>(form, "btnConfig").PerformClick(), Ui.Pages));
             }
         }
 
