@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
+using Retail.DataLayer;
 
 namespace Retail.Component.Base
 {
@@ -22,6 +23,13 @@ namespace Retail.Component.Base
         public bool ESCKeyCloseMessage { get; set; }
         public bool IsLoadInitiate { get; set; }
         public string LanguageCode { get; set; }
+
+        /// <summary>A form that initiates on load takes its caption from the language table.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            if (IsLoadInitiate && LanguageCode != null) Text = LoginLanguage.Instance.GetValue(LanguageCode);
+            base.OnLoad(e);
+        }
 
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
