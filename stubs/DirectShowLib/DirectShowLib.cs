@@ -41,7 +41,7 @@ namespace DirectShowLib
 
     public enum OABool { False = 0, True = -1 }
 
-    public enum VfwCompressDialogs { Config = 1, About = 2 }
+    public enum VfwCompressDialogs { Config = 1 }
 
     [Flags]
     public enum WindowStyle { ClipSiblings = 0x04000000, Child = 0x40000000 }

@@ -342,7 +342,6 @@ namespace DirectShowLib
             CameraFilter camera = pSource as CameraFilter;
             Filter compressor = (Filter)pfCompressor, renderer = (Filter)pfRenderer;
             if (camera == null || renderer == null) return Filter.E_POINTER;
-            renderer.Format = camera.Picture;
             if (compressor != null)
             {
                 compressor.Format = camera.Picture;
