@@ -203,7 +203,6 @@ namespace DirectShowLib
     {
         private readonly string path;
         private BinaryWriter writer;
-        private Frame format;
         private int frames;
 
         internal AviMux(string path) { this.path = path; }
@@ -213,7 +212,7 @@ namespace DirectShowLib
             if (writer == null)
             {
                 writer = new BinaryWriter(File.Create(path));
-                format = frame;
+                Format = frame;
                 WriteHeaders();
             }
             Chunk("00db", frame.Bits.Length);
@@ -224,7 +223,7 @@ namespace DirectShowLib
         internal override void Stop()
         {
             if (writer == null) return;
-            int size = format.Bits.Length;
+            int size = Format.Bits.Length;
             Chunk("idx1", 16 * frames);
             for (int i = 0; i < frames; i++)
             {
@@ -239,20 +238,20 @@ namespace DirectShowLib
 
         private void WriteHeaders()
         {
-            int size = format.Bits.Length, movi = 4 + frames * (8 + size), microseconds = CameraFilter.FrameInterval * 1000;
+            int size = Format.Bits.Length, movi = 4 + frames * (8 + size), microseconds = CameraFilter.FrameInterval * 1000;
             Chunk("RIFF", 220 + movi + 16 * frames);
             writer.Write(Encoding.ASCII.GetBytes("AVI "));
             Chunk("LIST", 192);
             writer.Write(Encoding.ASCII.GetBytes("hdrl"));
             Chunk("avih", 56);
-            Ints(microseconds, size * 1000 / CameraFilter.FrameInterval, 0, 0x10, frames, 0, 1, size, format.Width, format.Height, 0, 0, 0, 0);
+            Ints(microseconds, size * 1000 / CameraFilter.FrameInterval, 0, 0x10, frames, 0, 1, size, Format.Width, Format.Height, 0, 0, 0, 0);
             Chunk("LIST", 116);
             writer.Write(Encoding.ASCII.GetBytes("strl"));
             Chunk("strh", 56);
             writer.Write(Encoding.ASCII.GetBytes("vidsDIB "));
-            Ints(0, 0, 0, microseconds, 1000000, 0, frames, size, -1, 0, 0, format.Width | format.Height << 16);
+            Ints(0, 0, 0, microseconds, 1000000, 0, frames, size, -1, 0, 0, Format.Width | Format.Height << 16);
             Chunk("strf", 40);
-            Ints(40, format.Width, format.Height, 1 | 24 << 16, 0, size, 0, 0, 0, 0);
+            Ints(40, Format.Width, Format.Height, 1 | 24 << 16, 0, size, 0, 0, 0, 0);
             Chunk("LIST", movi);
             writer.Write(Encoding.ASCII.GetBytes("movi"));
         }
