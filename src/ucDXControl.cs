@@ -61,6 +61,14 @@ namespace Addon.WebCamera
             {
                 components.Dispose();
             }
+            if (disposing)
+            {
+                // 실행중인 카메라를 중지하고 장치 필터를 해제
+                StopCamera();
+                foreach (IBaseFilter filter in new[] { theDevice, AudDevice, theCompressor })
+                    if (filter != null) Marshal.ReleaseComObject(filter);
+                theDevice = AudDevice = theCompressor = null;
+            }
             base.Dispose(disposing);
         }
 
@@ -496,7 +504,8 @@ namespace Addon.WebCamera
                 }
 
                 // 선 연결
-                pCaptureGraphBuilder2.RenderStream(PinCategory.Preview, MediaType.Video, theDevice, pSampleGrabberFilter, pVideoRenderer);  
+                int hr = pCaptureGraphBuilder2.RenderStream(PinCategory.Preview, MediaType.Video, theDevice, pSampleGrabberFilter, pVideoRenderer);  
+                DsError.ThrowExceptionForHR(hr);
 
                 // 원셋팅
                 initWinDow(this);
@@ -574,11 +583,9 @@ namespace Addon.WebCamera
                 // 그래프빌더 해제
                 Marshal.ReleaseComObject(pGraphBuilder); pGraphBuilder = null;
 
-                // 미디어 컨트롤 해제
-                Marshal.ReleaseComObject(pMediaControl); pMediaControl = null;
-
-                // 비디오 윈도우 해제
-                Marshal.ReleaseComObject(pVideoWindow); pVideoWindow = null;
+                // 미디어 컨트롤과 비디오 윈도우는 그래프빌더와 같은 개체이므로 참조만 지움
+                pMediaControl = null;
+                pVideoWindow = null;
 
                 // 캡쳐 그래프 빌더 해제
                 Marshal.ReleaseComObject(pCaptureGraphBuilder2); pCaptureGraphBuilder2 = null;
@@ -687,6 +694,7 @@ namespace Addon.WebCamera
                         caGUID.cElems = caGUID.cElems + caGUID1.cElems;
                     }
                 }
+                if (pPin != null) Marshal.ReleaseComObject(pPin);
 
                 object comObj = dev;
 

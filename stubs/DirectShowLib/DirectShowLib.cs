@@ -239,11 +239,11 @@ namespace DirectShowLib
 
     public static class DsFindPin
     {
-        /// <summary>The filter's pin of that direction and index, or null.</summary>
+        /// <summary>The filter's pin of that direction and index, as a COM object the caller releases, or null.</summary>
         public static IPin ByDirection(IBaseFilter vSource, PinDirection vDir, int iIndex)
         {
             Filter filter = (Filter)Com.Unwrap(vSource);
-            return vDir == PinDirection.Output && iIndex == 0 ? filter.OutputPin : null;
+            return vDir == PinDirection.Output && iIndex == 0 && filter.OutputPin != null ? (IPin)Com.Wrap(filter.OutputPin) : null;
         }
     }
 }
