@@ -41,18 +41,6 @@ namespace Addon.WebCamera.Tests
             byte[] avi = File.ReadAllBytes(path);
             File.Delete(path);
 
-            // Disposing the control while it records stops the camera, which finishes the file.
-            WithControl<object>(camera =>
-            {
-                camera.ChangeDevice(0);
-                camera.MakeMovieFile(path);
-                Ui.Pump(200);
-                return null;
-            });
-            byte[] disposed = File.ReadAllBytes(path);
-            File.Delete(path);
-            Assert.Equal(disposed.Length - 8, BitConverter.ToInt32(disposed, 4));
-
             Assert.True(previewing);
             Assert.Equal("RIFF", System.Text.Encoding.ASCII.GetString(avi, 0, 4));
             Assert.Equal(avi.Length - 8, BitConverter.ToInt32(avi, 4));
@@ -68,6 +56,18 @@ namespace Addon.WebCamera.Tests
                 picture.UnlockBits(top);
                 Assert.Equal(row, new ArraySegment<byte>(avi, 232 + 119 * 480, 480));
             }
+
+            // Disposing the control while it records stops the camera, which finishes the file.
+            WithControl<object>(camera =>
+            {
+                camera.ChangeDevice(0);
+                camera.MakeMovieFile(path);
+                Ui.Pump(200);
+                return null;
+            });
+            byte[] disposed = File.ReadAllBytes(path);
+            File.Delete(path);
+            Assert.Equal(disposed.Length - 8, BitConverter.ToInt32(disposed, 4));
         }
 
         [Fact]
