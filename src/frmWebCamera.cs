@@ -217,8 +217,7 @@ namespace Addon.WebCamera
                     {
                         throw new UTongException(LoginLanguage.Instance.GetValue("4762"));
                     }
-                    string str = LoginLanguage.Instance.GetValue("6033");
-                    UWaitMessageBoxThread.Show(str);
+                    UWaitMessageBoxThread.Show(LoginLanguage.Instance.GetValue("6033"));
                     // The selected device must be switched in before StartCamera, or the previous
                     // device keeps running.
                     this.ucDXControl1.ChangeDevice(this.cboDevice.SelectedIndex);

@@ -112,8 +112,7 @@ namespace Addon.WebCamera
                     base.OnShown(e);
                     // The wait box is shown before the device check, so the finally below closes
                     // it on every path.
-                    string str = LoginLanguage.Instance.GetValue("6033");
-                    UWaitMessageBoxThread.Show(str);
+                    UWaitMessageBoxThread.Show(LoginLanguage.Instance.GetValue("6033"));
                     // This form always uses the first device. With no devices it shows a message,
                     // and the form stays open without a camera.
                     if (this.ucDXControl1.DeviceList.Count == 0)
