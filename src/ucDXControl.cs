@@ -483,8 +483,8 @@ namespace Addon.WebCamera
                 pGraphBuilder.AddFilter(pVideoRenderer, "Video Render");
 
                 // 파일 저장용 개체
-                IBaseFilter IFileMuxIF;
-                IFileSinkFilter IFileSinkFilter;
+                IBaseFilter pFileMux;
+                IFileSinkFilter pFileSink;
 
                 // 파일로 저장시...
                 if (filename != string.Empty)
@@ -493,14 +493,14 @@ namespace Addon.WebCamera
                     pGraphBuilder.AddFilter(theCompressor, "Compressor filter");
 
                     // 병합자 설정                 
-                    pCaptureGraphBuilder2.SetOutputFileName(MediaSubType.Avi, filename, out IFileMuxIF, out IFileSinkFilter);
+                    pCaptureGraphBuilder2.SetOutputFileName(MediaSubType.Avi, filename, out pFileMux, out pFileSink);
 
                     // 선 연결
-                    pCaptureGraphBuilder2.RenderStream(PinCategory.Capture, MediaType.Video, theDevice, theCompressor, IFileMuxIF);   
+                    pCaptureGraphBuilder2.RenderStream(PinCategory.Capture, MediaType.Video, theDevice, theCompressor, pFileMux);   
 
                     // 사용한 개체 해제
-                    Marshal.ReleaseComObject(IFileMuxIF);
-                    Marshal.ReleaseComObject(IFileSinkFilter);
+                    Marshal.ReleaseComObject(pFileMux);
+                    Marshal.ReleaseComObject(pFileSink);
                 }
 
                 // 선 연결
